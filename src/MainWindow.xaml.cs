@@ -125,16 +125,16 @@ namespace Outlook_Meetings
         /// </summary>
         public void ReadMeetingsFromOutlook(bool tryDisposeFirst = false)
         {
-            if (tryDisposeFirst)
-            {
-                DisposeCalendarComObjects();
-
-                oApp = new Outlook.Application();
-                mapiNamespace = oApp.GetNamespace("MAPI");
-            }
-
             try
             {
+                if (tryDisposeFirst)
+                {
+                    DisposeCalendarComObjects();
+
+                    oApp = new Outlook.Application();
+                    mapiNamespace = oApp.GetNamespace("MAPI");
+                }
+
                 Categories categories = mapiNamespace.Categories;
 
                 // Cleared before refilling, so categories removed in Outlook lose their colour on
