@@ -79,11 +79,11 @@ namespace Outlook_Meetings
             // directly. The first tick comes one full interval after the read in the constructor.
             var dispatchTimer = new System.Windows.Threading.DispatcherTimer();
             dispatchTimer.Interval = TimeSpan.FromMinutes(DataSettings.Instance.CheckDataInterval);
-            dispatchTimer.Tick += StartDataReloadWorker;
+            dispatchTimer.Tick += DispatchTimer_Tick;
             dispatchTimer.Start();
         }
 
-        private void StartDataReloadWorker(object sender, EventArgs e)
+        private void DispatchTimer_Tick(object sender, EventArgs e)
         {
             ReadMeetingsFromOutlook();
         }
