@@ -1,5 +1,4 @@
 using System;
-using System.Collections.Generic;
 using System.Diagnostics;
 using System.Linq;
 using System.Text.RegularExpressions;
@@ -49,16 +48,12 @@ namespace Outlook_Meetings
                     today = true;
                 }
 
-                var lineList = new List<string>();
-
                 if (appItem.Body != null)
                 {
                     // Links are matched in angle brackets. The lazy group stops at the first '>'.
                     // Only the first link that fits a known call type is kept.
                     foreach (Match m in Regex.Matches(appItem.Body, @"<https://(.*?)>"))
                     {
-                        lineList.Add(m.Value);
-
                         if (m.Value.Contains("teams.microsoft.com") && m.Value.Contains("meetup-join"))
                         {
                             callLink = m.Value.Substring(1, m.Value.Length - 2);
