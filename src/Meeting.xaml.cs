@@ -84,25 +84,25 @@ namespace Outlook_Meetings
                     // bar empty.
                     var splitter = System.Globalization.CultureInfo.CurrentCulture.TextInfo.ListSeparator;
 
-                    string[] c = categories.Split(splitter.ToCharArray());
+                    string[] categoryNames = categories.Split(splitter.ToCharArray());
 
-                    if (c.Count() > 0)
+                    if (categoryNames.Count() > 0)
                     {
-                        c[0] = c[0].Trim();
+                        categoryNames[0] = categoryNames[0].Trim();
 
-                        if (DataSettings.Instance.MeetingCategoryColors.ContainsKey(c[0]))
+                        if (DataSettings.Instance.MeetingCategoryColors.ContainsKey(categoryNames[0]))
                         {
                             cat1.Fill =
-                                new SolidColorBrush(DataSettings.Instance.MeetingCategoryColors[c[0]]);
+                                new SolidColorBrush(DataSettings.Instance.MeetingCategoryColors[categoryNames[0]]);
                         }
 
-                        // c[1] is trimmed in the check so the lookup matches the trimmed key.
-                        if (c.Count() > 1 && DataSettings.Instance.MeetingCategoryColors.ContainsKey(c[1].Trim()))
+                        // The second name is trimmed in the check so the lookup matches the trimmed key.
+                        if (categoryNames.Count() > 1 && DataSettings.Instance.MeetingCategoryColors.ContainsKey(categoryNames[1].Trim()))
                         {
-                            c[1] = c[1].Trim();
+                            categoryNames[1] = categoryNames[1].Trim();
 
                             cat2.Fill =
-                                new SolidColorBrush(DataSettings.Instance.MeetingCategoryColors[c[1]]);
+                                new SolidColorBrush(DataSettings.Instance.MeetingCategoryColors[categoryNames[1]]);
                         }
                     }
                 }
