@@ -155,7 +155,7 @@ namespace Outlook_Meetings
                         {
                             color = CategoryColorHelper.Instance.GetTransparentColor();
 
-                            Logger.Instance.Log($"Could not find the color for {category.Color.ToString()}", "", "");
+                            Logger.Instance.Log($"Could not find the color for {category.Color}", "", "");
                         }
                         else
                         {
@@ -219,7 +219,7 @@ namespace Outlook_Meetings
                     foreach (var day in appointmentsByDay.Select(el => el.Key).OrderBy(d => d))
                     {
                         var calendarDay = new CalendarDay(day,
-                            appointmentsByDay[day]?.ToList()
+                            appointmentsByDay[day]
                                 .OrderBy(ap => ap.Start)
                                 .ToList(),
                             DataSettings.Instance.Transparency, this, DataSettings.Instance.ShowSumMeetingTime,
@@ -309,7 +309,7 @@ namespace Outlook_Meetings
                 // exception is swallowed.
                 DragMove();
             }
-            catch (Exception exception)
+            catch (Exception)
             {
             }
         }
